@@ -1,4 +1,5 @@
 using System.IO;
+using System.Threading.Tasks;
 using SteamTest.SteamAPI;
 using Xunit;
 
@@ -35,11 +36,11 @@ namespace SteamTest.Tests
 		[InlineData("submit", "1", "no/such/folder")]
 		[InlineData("unsubscribe", "x1")]
 		[InlineData("delete")]
-		public void BadArgumentsReturnBeforeAnySteamCall(params string[] args)
+		public async Task BadArgumentsReturnBeforeAnySteamCall(params string[] args)
 		{
 			var handler = new CommandHandler(null, new InMemoryCommandOutput());
 
-			Assert.Equal(WorkshopError.BadArguments, handler.Execute(args).Result);
+			Assert.Equal(WorkshopError.BadArguments, await handler.Execute(args));
 		}
 
 		[Fact]
