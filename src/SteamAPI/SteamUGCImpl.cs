@@ -1,5 +1,4 @@
 using System;
-using SteamTest.SteamAPI;
 
 namespace SteamTest.SteamAPI
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.InteropServices;
-using SteamTest.SteamAPI;
 using System.Threading.Tasks;
 using System.Threading;
 
