@@ -69,12 +69,12 @@ namespace SteamTest.SteamAPI
 	public class CSteamUGC : ISteamUGC
 	{
 		readonly IntPtr m_pSteamUGC;
-		readonly IntPtr m_pSteamRemoteFile;
+		readonly IntPtr m_pSteamRemoteStorage;
 
-		public CSteamUGC(IntPtr SteamUGC, IntPtr SteamRemoteFile)
+		public CSteamUGC(IntPtr steamUGC, IntPtr steamRemoteStorage)
 		{
-			this.m_pSteamUGC = SteamUGC;
-			this.m_pSteamRemoteFile = SteamRemoteFile;
+			this.m_pSteamUGC = steamUGC;
+			this.m_pSteamRemoteStorage = steamRemoteStorage;
 		}
 
 		public IntPtr GetIntPtr() { return m_pSteamUGC; }
@@ -163,7 +163,7 @@ namespace SteamTest.SteamAPI
 		public ulong DeleteItem(ulong nPublishedFileID)
 		{
 			return NativeEntrypoints.SteamAPI_ISteamRemoteStorage_DeletePublishedFile(
-				this.m_pSteamRemoteFile, nPublishedFileID);
+				this.m_pSteamRemoteStorage, nPublishedFileID);
 		}
 	}
 }
