@@ -149,10 +149,6 @@ namespace SteamTest.SteamAPI
 			out ulong punSizeOnDisk, byte[] pchFolder, uint cchFolderSize,
 			out uint punTimeStamp)
 		{
-			// The out values are set before the call because C# requires it, even though the
-			// native call assigns them.
-			punSizeOnDisk = 0;
-			punTimeStamp = 0;
 			return NativeEntrypoints.SteamAPI_ISteamUGC_GetItemInstallInfo(
 				this.m_pSteamUGC, nPublishedFileID, out punSizeOnDisk, pchFolder, cchFolderSize, out punTimeStamp);
 		}
