@@ -27,12 +27,12 @@ namespace SteamTest.SteamAPI
 			if (string.IsNullOrEmpty(str))
 				return new byte[1];
 
-			var bytes = Encoding.UTF8.GetByteCount(str);
-			var data = new byte[bytes + 1];
+			var byteCount = Encoding.UTF8.GetByteCount(str);
+			var data = new byte[byteCount + 1];
 
 			Encoding.UTF8.GetBytes(str, 0, str.Length, data, 0);
 
-			data[bytes] = 0;
+			data[byteCount] = 0;
 
 			return data;
 		}
