@@ -5,6 +5,7 @@
  * STEAM_STUB_DIR names, written after each change; every call completes at once.
  */
 #include <inttypes.h>
+#include <stdbool.h>
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
@@ -19,9 +20,9 @@ typedef struct { uint64_t id; int subscribed; char title[TEXT], content[TEXT], p
 typedef struct { uint64_t id; char *staged[3]; } Update;
 typedef struct { int callback, size, reason; unsigned char data[24]; } Call;
 
-/* The result structs as the program's marshalling lays them out; a bool is 4 bytes. */
-typedef struct { int32_t result; uint64_t id; int32_t needs_agreement; } CreateItemResult;
-typedef struct { int32_t result; int32_t needs_agreement; } SubmitItemUpdateResult;
+/* The result structs in the native layout; a bool is one byte. */
+typedef struct { int32_t result; uint64_t id; bool needs_agreement; } CreateItemResult;
+typedef struct { int32_t result; bool needs_agreement; } SubmitItemUpdateResult;
 typedef struct { int32_t result; uint64_t id; } PublishedFileResult;
 
 static Item items[MAX_ITEMS];
@@ -119,15 +120,15 @@ static Update *find_update(uint64_t handle)
 	return handle >= 1 && handle <= (uint64_t)update_count ? &updates[handle - 1] : NULL;
 }
 
-static int stage(uint64_t handle, int field, const char *value)
+static bool stage(uint64_t handle, int field, const char *value)
 {
 	Update *update = find_update(handle);
 
 	if (!update)
-		return 0;
+		return false;
 	free(update->staged[field]);
 	update->staged[field] = strdup(value);
-	return 1;
+	return true;
 }
 
 static void set_text(char *field, const char *value)
@@ -176,7 +177,7 @@ uint64_t SteamAPI_ISteamUGC_CreateItem(void *self, uint32_t consumer_app_id, uin
 	item->id = next_id++;
 	item->subscribed = 1;
 	save();
-	CreateItemResult result = { RESULT_OK, item->id, 0 };
+	CreateItemResult result = { RESULT_OK, item->id, false };
 	return finish_call(3403, &result, sizeof result);
 }
 
@@ -188,17 +189,17 @@ uint64_t SteamAPI_ISteamUGC_StartItemUpdate(void *self, uint32_t consumer_app_id
 	return ++update_count;
 }
 
-int SteamAPI_ISteamUGC_SetItemTitle(void *self, uint64_t handle, const char *title)
+bool SteamAPI_ISteamUGC_SetItemTitle(void *self, uint64_t handle, const char *title)
 {
 	return stage(handle, TITLE, title);
 }
 
-int SteamAPI_ISteamUGC_SetItemContent(void *self, uint64_t handle, const char *folder)
+bool SteamAPI_ISteamUGC_SetItemContent(void *self, uint64_t handle, const char *folder)
 {
 	return stage(handle, CONTENT, folder);
 }
 
-int SteamAPI_ISteamUGC_SetItemPreview(void *self, uint64_t handle, const char *file)
+bool SteamAPI_ISteamUGC_SetItemPreview(void *self, uint64_t handle, const char *file)
 {
 	return stage(handle, PREVIEW, file);
 }
@@ -207,7 +208,7 @@ int SteamAPI_ISteamUGC_SetItemPreview(void *self, uint64_t handle, const char *f
 uint64_t SteamAPI_ISteamUGC_SubmitItemUpdate(void *self, uint64_t handle, const char *change_note)
 {
 	Update *update = find_update(handle);
-	SubmitItemUpdateResult result = { RESULT_FILE_NOT_FOUND, 0 };
+	SubmitItemUpdateResult result = { RESULT_FILE_NOT_FOUND, false };
 
 	if (!update)
 		return 0;
@@ -248,7 +249,7 @@ uint32_t SteamAPI_ISteamUGC_GetSubscribedItems(void *self, uint64_t *ids, uint32
 }
 
 /* The install folder is the item's content folder; an item with no content is not installed. */
-int SteamAPI_ISteamUGC_GetItemInstallInfo(void *self, uint64_t id, uint64_t *size_on_disk,
+bool SteamAPI_ISteamUGC_GetItemInstallInfo(void *self, uint64_t id, uint64_t *size_on_disk,
 	char *folder, uint32_t folder_size, uint32_t *time_stamp)
 {
 	Item *item = find_item(id);
@@ -256,9 +257,9 @@ int SteamAPI_ISteamUGC_GetItemInstallInfo(void *self, uint64_t id, uint64_t *siz
 	*size_on_disk = 0;
 	*time_stamp = 0;
 	if (!item || !item->content[0] || folder_size == 0)
-		return 0;
+		return false;
 	snprintf(folder, folder_size, "%s", item->content);
-	return 1;
+	return true;
 }
 
 uint64_t SteamAPI_ISteamRemoteStorage_DeletePublishedFile(void *self, uint64_t id)
@@ -275,10 +276,10 @@ uint64_t SteamAPI_ISteamRemoteStorage_DeletePublishedFile(void *self, uint64_t i
 }
 
 /* Every call is complete at once; a handle this library did not issue has failed. */
-int SteamAPI_ISteamUtils_IsAPICallCompleted(void *self, uint64_t handle, int *failed)
+bool SteamAPI_ISteamUtils_IsAPICallCompleted(void *self, uint64_t handle, bool *failed)
 {
 	*failed = find_call(handle) == NULL;
-	return 1;
+	return true;
 }
 
 int SteamAPI_ISteamUtils_GetAPICallFailureReason(void *self, uint64_t handle)
@@ -288,19 +289,19 @@ int SteamAPI_ISteamUtils_GetAPICallFailureReason(void *self, uint64_t handle)
 }
 
 /* Copies the result only when the size and callback id are the ones the call answers. */
-int SteamAPI_ISteamUtils_GetAPICallResult(void *self, uint64_t handle, void *result, int size,
-	int callback_expected, int *failed)
+bool SteamAPI_ISteamUtils_GetAPICallResult(void *self, uint64_t handle, void *result, int size,
+	int callback_expected, bool *failed)
 {
 	Call *call = find_call(handle);
 
 	*failed = call == NULL;
 	if (!call)
-		return 0;
+		return false;
 	if (call->size != size || call->callback != callback_expected)
 	{
 		call->reason = FAILURE_MISMATCHED_CALLBACK;
-		return 0;
+		return false;
 	}
 	memcpy(result, call->data, size);
-	return 1;
+	return true;
 }

@@ -19,18 +19,22 @@ namespace SteamTest.SteamAPI
 			IntPtr instancePtr, UInt32 nConsumerAppId, UInt64 nPublishedFileID);
 
 		[DllImport("Steam_api", CallingConvention = CallingConvention.Cdecl)]
+		[return: MarshalAs(UnmanagedType.U1)]
 		internal static extern bool SteamAPI_ISteamUGC_SetItemTitle(
 			IntPtr instancePtr, UInt64 handle, byte[] pchTitle);
 
 		[DllImport("Steam_api", CallingConvention = CallingConvention.Cdecl)]
+		[return: MarshalAs(UnmanagedType.U1)]
 		internal static extern bool SteamAPI_ISteamUGC_SetItemDescription(
 			IntPtr instancePtr, UInt64 handle, byte[] pchDescription);
 
 		[DllImport("Steam_api", CallingConvention = CallingConvention.Cdecl)]
+		[return: MarshalAs(UnmanagedType.U1)]
 		internal static extern bool SteamAPI_ISteamUGC_SetItemContent(
 			IntPtr instancePtr, UInt64 handle, byte[] pszContentFolder);
 
 		[DllImport("Steam_api", CallingConvention = CallingConvention.Cdecl)]
+		[return: MarshalAs(UnmanagedType.U1)]
 		internal static extern bool SteamAPI_ISteamUGC_SetItemPreview(
 			IntPtr instancePtr, UInt64 handle, byte[] pszPreviewFile);
 
@@ -57,6 +61,7 @@ namespace SteamTest.SteamAPI
 		/// cchFolderSize bounds the bytes written to pchFolder.
 		/// </summary>
 		[DllImport("Steam_api", CallingConvention = CallingConvention.Cdecl)]
+		[return: MarshalAs(UnmanagedType.U1)]
 		internal static extern bool SteamAPI_ISteamUGC_GetItemInstallInfo(
 			IntPtr instancePtr, UInt64 nPublishedFileID, out UInt64 punSizeOnDisk, byte[] pchFolder,
 			UInt32 cchFolderSize, out UInt32 punTimeStamp);
@@ -69,8 +74,9 @@ namespace SteamTest.SteamAPI
 			IntPtr instancePtr, UInt64 unPublishedFileId);
 
 		[DllImport("Steam_api", CallingConvention = CallingConvention.Cdecl)]
+		[return: MarshalAs(UnmanagedType.U1)]
 		internal static extern bool SteamAPI_ISteamUtils_IsAPICallCompleted(
-			IntPtr instancePtr, ulong hSteamAPICall, out bool pbFailed );
+			IntPtr instancePtr, ulong hSteamAPICall, [MarshalAs(UnmanagedType.U1)] out bool pbFailed );
 
 		[DllImport("Steam_api", CallingConvention = CallingConvention.Cdecl)]
 		internal static extern int SteamAPI_ISteamUtils_GetAPICallFailureReason(
@@ -80,8 +86,9 @@ namespace SteamTest.SteamAPI
 		/// Copies the finished call's result into pCallback only if its size and callback id match.
 		/// </summary>
 		[DllImport("Steam_api", CallingConvention = CallingConvention.Cdecl)]
+		[return: MarshalAs(UnmanagedType.U1)]
 		internal static extern bool SteamAPI_ISteamUtils_GetAPICallResult(
 			IntPtr instancePtr, ulong hSteamAPICall, IntPtr pCallback, int cubCallback, int iCallbackExpected, 
-			out bool pbFailed );
+			[MarshalAs(UnmanagedType.U1)] out bool pbFailed );
 	}
 }

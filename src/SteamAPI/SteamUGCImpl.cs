@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.InteropServices;
 
 namespace SteamTest.SteamAPI
 {
@@ -12,6 +13,7 @@ namespace SteamTest.SteamAPI
 		/// </summary>
 		public EResult m_eResult;
 		public ulong m_nPublishedFileId;
+		[MarshalAs(UnmanagedType.U1)]
 		public bool m_bUserNeedsToAcceptWorkshopLegalAgreement;
 
 		/// <summary>
@@ -28,6 +30,7 @@ namespace SteamTest.SteamAPI
 	public struct SubmitItemUpdateResult_t : IResult
 	{
 		public EResult m_eResult;
+		[MarshalAs(UnmanagedType.U1)]
 		public bool m_bUserNeedsToAcceptWorkshopLegalAgreement;
 
 		public bool HasResult()
